@@ -1,0 +1,25 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Text bubble showing a single thought line.
+/// </summary>
+public class Pensee : MonoBehaviour
+{
+    [SerializeField]
+    private Text texte;
+
+    protected virtual void Start()
+    {
+        
+    }
+
+    protected virtual void Update()
+    {
+    }
+
+    public virtual void Init(string t0)
+    {
+        texte.text = t0;
+    }
+}

@@ -1,0 +1,45 @@
+using UnityEngine;
+
+/// <summary>
+/// Floating thought bound to a world object, lasting 5 seconds.
+/// </summary>
+public class PenseeNPC : Pensee
+{
+    private float tpsPenseNPC;
+    private GameObject ancre;
+
+    protected override void Start()
+    {
+        base.Start();
+
+    }
+
+    protected override void Update()
+    {
+        base.Update();
+        // A timer of 0 or below is never counted down, so the bubble lives until Init sets a
+        // positive time.
+        if(tpsPenseNPC>0)
+        {
+            tpsPenseNPC -= Time.deltaTime;
+            if(tpsPenseNPC<=0)
+            {
+                Destroy(gameObject);
+            }
+        }
+        if (ancre)
+        {
+            Vector2 viewportPosition = Camera.main.WorldToViewportPoint(ancre.transform.position);
+            // Same 1280×720 viewport scaling as the dialogue box.
+            transform.position = new Vector2(viewportPosition.x * 1280f, viewportPosition.y * 720f);
+        }
+        
+    }
+
+    public void Init(GameObject _ancre, string t0)
+    {
+        tpsPenseNPC = 5f;
+        ancre = _ancre;
+        Init(t0);
+    }
+}

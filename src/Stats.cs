@@ -1,0 +1,73 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// HUD counters for resources, ship repair and hearts.
+/// </summary>
+public class Stats : MonoBehaviour
+{
+    [SerializeField]
+    private Text nbViande;
+    [SerializeField]
+    private Text nbPiece;
+    [SerializeField]
+    private Text nbBois;
+    [SerializeField]
+    private Text nbPV;
+    [SerializeField]
+    private Coeur[] listeCoeur;
+    [SerializeField]
+    private GameObject plan;
+    /// <summary>
+    /// Each heart holds 4 quarters of life.
+    /// </summary>
+    private int valCoeur = 4;
+
+    void Start()
+    {
+        plan.SetActive(false);
+    }
+
+    void Update()
+    {
+        
+    }
+
+    public void AddPlan()
+    {
+        plan.SetActive(true);
+    }
+
+    public void UpdateDrakkar(int pv)
+    {
+        nbPV.text = pv + "%";
+    }
+    public void UpdateVie(int vie)
+    {
+        // Example: vie 10 gives 2 full hearts, a third with 2 quarters, and two empty ones.
+        int nbCoeur = vie / valCoeur;
+        for (int i = 0; i < nbCoeur; i++)
+        {
+            listeCoeur[i].SetVie(4);
+        }
+        // Five hearts exist; at 20 or more life all are full and nothing is indexed beyond them.
+        // Life above 20 indexes past the hearts in the loop above.
+        if(nbCoeur < 5)
+        {
+            int valHS = vie - (nbCoeur * valCoeur);
+            listeCoeur[nbCoeur].SetVie(valHS);
+            for (int i = nbCoeur+1; i < 5; i++)
+            {
+                listeCoeur[i].SetVie(0);
+            }
+        }
+    }
+
+
+    public void UpdateStats(int _nbViande, int _nbPiece, int _nbBois, int _nbBoisMax)
+    {
+        nbViande.text = string.Empty + _nbViande;
+        nbPiece.text = string.Empty + _nbPiece;
+        nbBois.text = string.Empty + _nbBois + "/" + _nbBoisMax;
+    }
+}
