@@ -124,6 +124,9 @@ public class Partie
         Engine.SetField(joueur, "hud", hud);
         Engine.SetField(joueur, "queteFaimPrefab", prefabFaim);
         Engine.SetField(joueur, "sonMange", AddSon(goJoueur, "mange"));
+        GameObject pas = Cree("pas", 0f, 0f, goJoueur);
+        Ajoute<AudioSource>(pas, "playOnAwake", true);
+        Engine.SetField(joueur, "sonPas", Ajoute<sonCadence>(pas));
         compteur = Ajoute<CompteurTps>(Cree("Compteur", 0f, 0f));
 
         boutons = new Dictionary<string, (GameObject, Action)>

@@ -17,6 +17,9 @@ public class Joueur : Humain
     [SerializeField]
     private Spawn spawn;
 
+    [SerializeField]
+    private sonCadence sonPas;
+
     public bool bShipwright = false;
 
     public int viande;
@@ -268,12 +271,17 @@ public class Joueur : Humain
             return;
 
         UpdateConsoViande();
+        UpdateTension();
 
         direction = new Vector2(Input.GetAxis("Horizontal"), Input.GetAxis("Vertical"));
        
         base.Update();
 
         UpdateMvt();
+        if (bMouvement)
+        {
+            sonPas.avance(body.velocity.magnitude * Time.deltaTime);
+        }
 
         if (Input.GetButtonDown("Cancel"))
         {
@@ -347,6 +355,7 @@ public class Joueur : Humain
     private void UpdateStats()
     {
         hud.UpdateStats(viande, argent, bois, boisMax);
+        hud.UpdateVie(pv);
     }
 
     /// <summary>

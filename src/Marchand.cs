@@ -43,7 +43,12 @@ public class Marchand : Quete
 
     public override void ChoixOui()
     {
-        if (nbStock > 0)
+        // A locked offer only closes the dialogue, as in the base.
+        if (!bCompletable)
+        {
+            base.ChoixOui();
+        }
+        else if (nbStock > 0)
         {
             base.ChoixOui();
             // Weapons are given as equipment instead of being counted as a resource.

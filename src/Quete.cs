@@ -35,7 +35,7 @@ public class Quete : MonoBehaviour
     [SerializeField]
     private Personnage[] listeSuiveurs;
 
-    private bool bCompletable;
+    protected bool bCompletable;
 
     protected bool bMarchand;
 

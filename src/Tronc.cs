@@ -22,10 +22,10 @@ public class Tronc : ObjetTuable
 
     public override int TakeDamage(int dg, Personnage responsable)
     {
-        Joueur j = responsable as Joueur;
-        // A player hit above armour yields one wood and deals 2 damage; when wood is full the hit
-        // does no damage.
-        if (responsable && dg > armure)
+        // A hit above armour by the player or one of its followers yields one wood to the player and
+        // deals 2 damage; when its wood is full the hit does no damage. Anyone else's hit is plain.
+        Joueur j = (responsable && responsable.meneur ? responsable.meneur : responsable) as Joueur;
+        if (j && dg > armure)
         {
             if (j.ModifieRessource(1, eRessource.bois) > 0)
             {

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -251,6 +252,24 @@ public class JobsTests
         p.joueur.ModifieRessource(3, eRessource.bois);
         Assert.Contains("HUD/Stats/ship \"11%\"", p.Joue("ok", "wait 0.4", "fire"));
         Assert.Equal(2, p.joueur.bois);
+    }
+
+    [Fact]
+    public void FollowersComplainAboveThemselves()
+    {
+        Partie p = Jeu.Nouvelle();
+        p.Recrute(p.eirik);
+        p.Recrute(p.herleif);
+        p.joueur.ModifieRessource(10, eRessource.viande);
+        Assert.Matches("HUD/PenseeNPC\\(Clone\\) \"_0(1Eirik|2Herleif): ", p.Joue("wait 31"));
+        Assert.DoesNotContain("PenseeNPC", p.Joue("wait 5"));
+    }
+
+    [Fact]
+    public void WalkingPlaysSteps()
+    {
+        Partie p = Jeu.Nouvelle();
+        Assert.Equal(2, Regex.Matches(p.Joue("right 1.2"), "sound Joueur/pas").Count);
     }
 
     [Fact]

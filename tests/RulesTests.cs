@@ -110,6 +110,41 @@ public class RulesTests
     }
 
     [Fact]
+    public void AFollowersStrikeOnATrunkCountsAsItsLeaders()
+    {
+        Partie p = Jeu.Nouvelle();
+        Tronc tronc = p.AbatArbre();
+        p.Recrute(p.eirik);
+        string sortie = p.Joue("wait 2", "fire", "wait 3");
+        Assert.DoesNotContain("Exception", sortie);
+        Assert.False(tronc);
+        Assert.Equal(3, p.joueur.bois);
+        Assert.Equal(eState.suit, p.eirik.etat);
+    }
+
+    [Fact]
+    public void ALockedOfferSellsNothing()
+    {
+        Partie p = Jeu.Nouvelle();
+        p.joueur.ModifieRessource(-6, eRessource.argent);
+        Assert.Contains("HUD/Dialogue/Bouton0/texte \"I'll come back\"", p.Joue("right 1.2"));
+        p.Joue("yes");
+        Assert.False(p.joueur.bArme);
+        Assert.Equal(1, p.einar.GetComponentInChildren<Marchand>().nbStock);
+        Assert.Equal(4, p.joueur.argent);
+    }
+
+    [Fact]
+    public void HeartsRiseAfterAMeal()
+    {
+        Partie p = Jeu.Nouvelle();
+        p.joueur.TakeDamage(5, p.loup);
+        p.joueur.ModifieRessource(3, eRessource.viande);
+        Assert.Contains("hearts: coeur4 coeur4 coeur4 coeur4 hidden", p.Joue("wait 60.5"));
+        Assert.Equal(16, p.joueur.pv);
+    }
+
+    [Fact]
     public void FollowersStopNearTheLeaderOrBehindANearOne()
     {
         Partie p = Jeu.Nouvelle();
