@@ -112,6 +112,7 @@ namespace UnityEngine
             }
 
             List<Collider2D> colliders = Colliders().ToList();
+            List<Rigidbody2D> bodies = colliders.Select(c => c.attachedRigidbody).ToList();
             HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
             for (int i = 0; i < colliders.Count; i++)
             {
@@ -119,23 +120,24 @@ namespace UnityEngine
                 {
                     Collider2D a = colliders[i];
                     Collider2D b = colliders[j];
-                    Rigidbody2D bodyA = a.attachedRigidbody;
-                    Rigidbody2D bodyB = b.attachedRigidbody;
+                    Rigidbody2D bodyA = bodies[i];
+                    Rigidbody2D bodyB = bodies[j];
                     // Two static colliders, or two parts of one body, never touch.
                     if (bodyA == bodyB)
                     {
                         continue;
                     }
                     Vector2 d = a.Center - b.Center;
+                    float dist = d.magnitude;
                     float reach = a.Radius + b.Radius;
-                    if (d.magnitude > reach + skin)
+                    if (dist > reach + skin)
                     {
                         continue;
                     }
                     bool solid = !a.isTrigger && !b.isTrigger;
                     if (solid)
                     {
-                        Separate(bodyA, bodyB, d, reach);
+                        Separate(bodyA, bodyB, d, dist, reach);
                     }
                     touching.Add((a, b));
                     if (!contacts.Contains((a, b)))
@@ -168,9 +170,8 @@ namespace UnityEngine
         /// Pushes the free bodies apart along the line of centres (d points from b to a) and takes
         /// away their speed toward each other.
         /// </summary>
-        private static void Separate(Rigidbody2D a, Rigidbody2D b, Vector2 d, float reach)
+        private static void Separate(Rigidbody2D a, Rigidbody2D b, Vector2 d, float dist, float reach)
         {
-            float dist = d.magnitude;
             Vector2 n = dist > 1e-5f ? d / dist : Vector2.right;
             bool freeA = Free(a);
             bool freeB = Free(b);
