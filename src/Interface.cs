@@ -63,9 +63,9 @@ public class Interface : MonoBehaviour
             Vector2 viewportPosition = Camera.main.WorldToViewportPoint(ancre.transform.position);
             if(dialogue.gameObject.activeSelf)
             {
-                // Viewport coordinates (0..1) are scaled to a 1280×720 canvas, e.g. (0.5, 0.5)
-                // gives (640, 360).
-                dialogue.transform.position = new Vector2(viewportPosition.x * 1280f, viewportPosition.y * 720f);
+                // Viewport coordinates (0..1) are scaled to the screen, e.g. (0.5, 0.5) gives
+                // (640, 360) at 1280×720.
+                dialogue.transform.position = new Vector2(viewportPosition.x * Screen.width, viewportPosition.y * Screen.height);
             }
         }
     }

@@ -396,7 +396,7 @@ public class Joueur : Humain
         if (nb > 0)
         {
             //on calcule avec ressourceMax-ressource
-            int max = ressourceMax - ressource;
+            int max = Mathf.Max(0, ressourceMax - ressource);
             nbdonne = Mathf.Min(max, nb);
         }
         else

@@ -54,7 +54,7 @@ public class NPC : Humain
         base.InitCDAttaque();
         // Followers attack slightly slower than base, plus up to 0.1 s of jitter so they do not
         // strike in unison.
-        cdAttaque += (attaqueCDBase + attaqueCDMalus) + Random.Range(0, attaqueCDRandom);
+        cdAttaque += attaqueCDMalus + Random.Range(0, attaqueCDRandom);
     }
 
     /// <summary>

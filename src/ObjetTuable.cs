@@ -31,8 +31,8 @@ public class ObjetTuable : MonoBehaviour
         {
             return 0;
         }
-        // Armour is subtracted flat; with armure above dg the result is negative and heals.
-        dg -= armure;
+        // Armour is subtracted flat; with armure above dg the hit deals nothing.
+        dg = Mathf.Max(0, dg - armure);
         pv -= dg;
 
         print("degat " + name + " " + dg);

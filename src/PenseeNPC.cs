@@ -30,8 +30,8 @@ public class PenseeNPC : Pensee
         if (ancre)
         {
             Vector2 viewportPosition = Camera.main.WorldToViewportPoint(ancre.transform.position);
-            // Same 1280×720 viewport scaling as the dialogue box.
-            transform.position = new Vector2(viewportPosition.x * 1280f, viewportPosition.y * 720f);
+            // Same viewport-to-screen scaling as the dialogue box.
+            transform.position = new Vector2(viewportPosition.x * Screen.width, viewportPosition.y * Screen.height);
         }
         
     }

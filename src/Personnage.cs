@@ -70,8 +70,8 @@ public class Personnage : ObjetTuable
         {
             bMouvement = false;
             // Exponential slowdown; at 50 fps the factor is 1 − 20 × 0.02 = 0.6 per frame. At
-            // frame times of 0.1 s or more the factor reaches zero or goes negative.
-            body.velocity *= 1f - (deceleration * Time.deltaTime);
+            // frame times of 0.05 s or more the factor stays at zero: a full stop.
+            body.velocity *= Mathf.Max(0f, 1f - (deceleration * Time.deltaTime));
         }
     }
 
@@ -158,8 +158,8 @@ public class Personnage : ObjetTuable
         if(!ennemi || ennemi.bMort)
         {
             FinCombat();
+            return;
         }
-        // With no enemy the distance is not refreshed and the previous direction is reused.
         UpdateDistCible(ennemi);
         direction = suiveurToCible.normalized;
         if (procheCible)

@@ -145,9 +145,10 @@ public class JobsTests
     public void QuestsOpenTheDialogueAndWinFollowers()
     {
         Partie p = Jeu.Nouvelle();
+        Screen.SetResolution(1920, 1080, true);
         p.joueur.ModifieRessource(8, eRessource.viande);
         string ecran = p.Joue("left 1.3");
-        Assert.Contains("HUD/Dialogue \"Eirik: I'm starving. Bring me meat and I'll follow you.\"", ecran);
+        Assert.Contains("HUD/Dialogue \"Eirik: I'm starving. Bring me meat and I'll follow you.\" at (582, 540)", ecran);
         Assert.Contains("HUD/Dialogue/Bouton0/texte \"Take it (8 meat)\"", ecran);
         Assert.Contains("HUD/Dialogue/Bouton1/texte \"Not now\"", ecran);
         Assert.DoesNotContain("HUD/Dialogue", p.Joue("no"));

@@ -21,6 +21,8 @@ public class RulesTests
         Assert.Single(Regex.Matches(sortie, "degat Eirik"));
         Assert.Equal(p.joueur, p.eirik.ennemi);
         Assert.Equal(eState.attaque, p.eirik.etat);
+        // An NPC strikes about every 0.5 s: the base cooldown, a small malus and some jitter.
+        Assert.InRange(Regex.Matches(p.Joue("wait 2.7"), "degat Joueur").Count, 5, 6);
     }
 
     [Fact]
@@ -75,6 +77,10 @@ public class RulesTests
         Assert.Contains("HUD/Stats/wood \"10/20\"", p.Joue("wait 0.1"));
         Assert.Equal(50, p.joueur.ModifieRessource(60, eRessource.viande));
         Assert.Equal(-10, p.joueur.ModifieRessource(-20, eRessource.bois));
+        // A follower's death lowers the cap below the stock: a gain then adds nothing and takes nothing.
+        p.eirik.TakeDamage(4, p.loup);
+        Assert.Equal(0, p.joueur.ModifieRessource(8, eRessource.viande));
+        Assert.Equal(50, p.joueur.viande);
     }
 
     [Fact]
@@ -142,6 +148,18 @@ public class RulesTests
         p.joueur.ModifieRessource(3, eRessource.viande);
         Assert.Contains("hearts: coeur4 coeur4 coeur4 coeur4 hidden", p.Joue("wait 60.5"));
         Assert.Equal(16, p.joueur.pv);
+    }
+
+    [Fact]
+    public void AFollowerStrikesNoMoreOnceItsTargetIsDead()
+    {
+        Partie p = Jeu.Nouvelle();
+        p.Recrute(p.eirik);
+        p.joueur.AddArme();
+        string ecran = p.Joue("up 1", "wait 3", "fire");
+        Assert.True(p.arbre.bMort);
+        Assert.DoesNotMatch("  Eirik: [^\n]*Attaque", ecran);
+        Assert.Equal(eState.suit, p.eirik.etat);
     }
 
     [Fact]

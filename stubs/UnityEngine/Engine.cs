@@ -49,10 +49,11 @@ namespace UnityEngine
         public static bool quitRequested { get; internal set; }
 
         /// <summary>
-        /// Empties the scene, the input and the clock.
+        /// Empties the scene, the input and the clock, and sets the screen back to 1280×720.
         /// </summary>
         public static void Clear()
         {
+            Screen.SetResolution(1280, 720, true);
             objects.Clear();
             destroyQueue.Clear();
             Input.axes.Clear();

@@ -1,6 +1,6 @@
-// Stand-in for the Unity engine, which can't be had here: the camera, animators, sprites, sounds and
-// gizmos. Nothing is drawn or heard: animator flags and sprites are kept for the host's text screen,
-// and a sound or a gizmo is a line on the console.
+// Stand-in for the Unity engine, which can't be had here: the camera, the screen, animators, sprites,
+// sounds and gizmos. Nothing is drawn or heard: animator flags and sprites are kept for the host's
+// text screen, and a sound or a gizmo is a line on the console.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -28,6 +28,21 @@ namespace UnityEngine
             Vector3 c = transform.position;
             return new Vector3((position.x - c.x) / (2f * orthographicSize * aspect) + 0.5f,
                 (position.y - c.y) / (2f * orthographicSize) + 0.5f, position.z - c.z);
+        }
+    }
+
+    /// <summary>
+    /// The screen's size in pixels: the host's text screen is 1280×720 until a resolution is set.
+    /// </summary>
+    public static class Screen
+    {
+        public static int width { get; private set; } = 1280;
+        public static int height { get; private set; } = 720;
+
+        public static void SetResolution(int width, int height, bool fullscreen)
+        {
+            Screen.width = width;
+            Screen.height = height;
         }
     }
 
