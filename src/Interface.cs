@@ -73,8 +73,7 @@ public class Interface : MonoBehaviour
     {
         // Each NPC thought is a new instance parented to this UI; it destroys itself after its
         // timer.
-        PenseeNPC p = Instantiate(prefabPenseeNPC, transform).GetComponent<PenseeNPC>();
-        p.Init(_ancre, txt);
+        Instantiate(prefabPenseeNPC, transform).GetComponent<PenseeNPC>().Init(_ancre, txt);
     }
     public void LaunchFin()
     {

@@ -67,7 +67,6 @@ public class Joueur : Humain
     private void LaunchRandomPlainte(int id)
     {
         string pensee = listeSuiveurs[id].nom + ": ";
-        string nomHUD = listeSuiveurs[id].nom + ": ";
         // The integer range 0..11 excludes 12, so the default branch only covers 11.
         switch (Random.Range(0,12))
         {
@@ -422,8 +421,8 @@ public class Joueur : Humain
     {
         GiveOrderToAllSuiveur(objetTuable);
 
-        bool bTronc = objetTuable as Tronc ? true : false;
-        bool bArbre = objetTuable as Arbre ? true : false;
+        bool bTronc = objetTuable as Tronc;
+        bool bArbre = objetTuable as Arbre;
 
         if (!bArme && bArbre)
         {

@@ -253,8 +253,7 @@ public class Personnage : ObjetTuable
         {
             if (col.gameObject != gameObject && !col.isTrigger)
             {
-                ObjetTuable o = col.GetComponent<ObjetTuable>();
-                AttaqueObjet(o);
+                AttaqueObjet(col.GetComponent<ObjetTuable>());
             }
         }
         InitCDAttaque();

@@ -54,8 +54,7 @@ public class Stats : MonoBehaviour
         // Life above 20 indexes past the hearts in the loop above.
         if(nbCoeur < 5)
         {
-            int valHS = vie - (nbCoeur * valCoeur);
-            listeCoeur[nbCoeur].SetVie(valHS);
+            listeCoeur[nbCoeur].SetVie(vie - (nbCoeur * valCoeur));
             for (int i = nbCoeur+1; i < 5; i++)
             {
                 listeCoeur[i].SetVie(0);
