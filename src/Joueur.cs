@@ -231,7 +231,7 @@ public class Joueur : Humain
         InitTpsTension();
 
         // Health is set after base.Start so the leader always begins at 20.
-        pv = 20;
+        pv = santeMax;
 
     }
 

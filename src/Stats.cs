@@ -48,10 +48,10 @@ public class Stats : MonoBehaviour
         int nbCoeur = vie / valCoeur;
         for (int i = 0; i < nbCoeur; i++)
         {
-            listeCoeur[i].SetVie(4);
+            listeCoeur[i].SetVie(valCoeur);
         }
-        // Five hearts exist; at 20 or more life all are full and nothing is indexed beyond them.
-        // Life above 20 indexes past the hearts in the loop above.
+        // Five hearts exist; at 20 life all are full and nothing more is set. Life above 20 would
+        // index past the hearts in the loop above.
         if(nbCoeur < 5)
         {
             listeCoeur[nbCoeur].SetVie(vie - (nbCoeur * valCoeur));
