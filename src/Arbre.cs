@@ -19,8 +19,8 @@ public class Arbre : ObjetTuable
     protected override void Mort(Personnage responsable)
     {
         // Trunk falls left or right at random, rotated ±90° to lie on that side.
-        bool b = Random.Range(0,2)==0;
-        Instantiate(troncPrefab, transform.position + new Vector3(b ? -1 : 1, 0), Quaternion.Euler(0, 0, b ? 90: -90));
+        bool bGauche = Random.Range(0,2)==0;
+        Instantiate(troncPrefab, transform.position + new Vector3(bGauche ? -1 : 1, 0), Quaternion.Euler(0, 0, bGauche ? 90: -90));
         base.Mort(responsable);
     }
 }

@@ -23,14 +23,14 @@ public class Dialogue : MonoBehaviour
         
     }
 
-    public void Init(string t0, string b0, string b1)
+    public void Init(string txt, string reponse0, string reponse1)
     {
-        texte.text = t0;
-        bouton0.text = b0;
+        texte.text = txt;
+        bouton0.text = reponse0;
         // An empty second answer hides that button, leaving one choice.
-        if(b1 != string.Empty)
+        if(reponse1 != string.Empty)
         {
-            bouton1.text = b1;
+            bouton1.text = reponse1;
             bouton1.transform.parent.gameObject.SetActive(true);
         }else
         {

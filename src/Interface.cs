@@ -120,9 +120,9 @@ public class Interface : MonoBehaviour
         pensee.gameObject.SetActive(true);
         pensee.Init(txt);
     }
-    public void InitDialogue(string t0, string b0, string b1, GameObject _ancre)
+    public void InitDialogue(string txt, string reponse0, string reponse1, GameObject _ancre)
     {
-        dialogue.Init(t0, b0, b1);
+        dialogue.Init(txt, reponse0, reponse1);
         dialogue.gameObject.SetActive(true);
         ancre = _ancre;
         // Positions the box at once so it does not show at its old place for one frame.

@@ -318,15 +318,15 @@ public class Joueur : Humain
         Stop(true);
     }
 
-    public void LaunchChoix(Quete quete, string t0, string b0)
+    public void LaunchChoix(Quete quete, string txt, string reponse0)
     {
-        LaunchChoix(quete, t0, b0, string.Empty);
+        LaunchChoix(quete, txt, reponse0, string.Empty);
     }
 
-    public void LaunchChoix(Quete quete, string t0, string b0, string b1)
+    public void LaunchChoix(Quete quete, string txt, string reponse0, string reponse1)
     {
         queteActive = quete;
-        hud.InitDialogue(t0, b0, b1, quete.gameObject);
+        hud.InitDialogue(txt, reponse0, reponse1, quete.gameObject);
     }
 
     public void ChoixOui()

@@ -18,8 +18,8 @@ public class Pensee : MonoBehaviour
     {
     }
 
-    public virtual void Init(string t0)
+    public virtual void Init(string txt)
     {
-        texte.text = t0;
+        texte.text = txt;
     }
 }

@@ -36,10 +36,10 @@ public class PenseeNPC : Pensee
         
     }
 
-    public void Init(GameObject _ancre, string t0)
+    public void Init(GameObject _ancre, string txt)
     {
         tpsPenseNPC = 5f;
         ancre = _ancre;
-        Init(t0);
+        Init(txt);
     }
 }
