@@ -12,11 +12,6 @@ public class NPC : Humain
 
     public NPC suiveurProcheLeader = null;
 
-    public NPC() : base()
-    {
-
-    }
-
     protected override void Start()
     {
         base.Start();

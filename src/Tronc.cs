@@ -3,11 +3,6 @@ using UnityEngine;
 public class Tronc : ObjetTuable
 {
 
-    public Tronc(): base()
-    {
-
-    }
-
     protected override void Start()
     {
         base.Start();

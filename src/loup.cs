@@ -2,11 +2,6 @@ using UnityEngine;
 
 public class loup : Animal
 {
-    public loup() : base()
-    {
-
-    }
-
     protected override void Start()
     {
         base.Start();
